@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class ChargeAction : Action
+{
+    [SerializeField] protected AudioClip attackSound;
+    [SerializeField] protected float comboDamageMultiplier = 0.15f;
+    [SerializeField] protected int bonusComboPoints = 1;
+
+    #region Properties
+
+    public override ActionMoveType ActionMoveType
+    {
+        get
+        {
+            return ActionMoveType.RandomPosition;
+        }
+    }
+
+    public override ActionOwner ActionOwner
+    {
+        get
+        {
+            return ActionOwner.Player;
+        }
+    }
+
+    public override ActionType ActionType
+    {
+        get
+        {
+            return ActionType.Damage;
+        }
+    }
+
+    public override ActionExecuteGroupOrder ActionExecuteGroupOrder
+    {
+        get
+        {
+            return ActionExecuteGroupOrder.HeroActions;
+        }
+    }
+
+    #endregion
+
+    #region Methods
+
+    public override bool OnDestroyTry(bool isForceDestroy)
+    {
+        return true;
+    }
+
+    public override bool OnClickAction()
+    {
+        if(gameController.Enemy != null)
+        {
+            gameController.Hero.AddSuperAbilityPoints(bonusComboPoints);
+
+            float damage = gameController.Hero.SuperAbilityDamage * comboDamageMultiplier;
+            Weapon weapon = gameController.Hero.Weapon;
+            if(weapon != null) weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
+
+            FloatingTextManager.Instance.CreateFloatingTextAt(damage.ToString("F1"), gameController.Enemy.FloatingTextSpawnPos);
+            gameController.Enemy.MakeDamage(damage);
+            gameController.Hero.AttackAnimation();
+            gameController.AudioSource.PlayOneShot(attackSound);
+        }
+        return true;
+    }
+    #endregion
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class PerfectAttackAction : Action
+{
+    [SerializeField]
+    protected AudioClip attackSound;
+    [SerializeField]
+    protected float chanceToGetBonusCombo = 0.2f;
+    [SerializeField]
+    protected int bonusComboCount = 1;
+
+    public override ActionMoveType ActionMoveType
+    {
+        get
+        {
+            return ActionMoveType.RandomPosition;
+        }
+    }
+
+    public override ActionOwner ActionOwner
+    {
+        get
+        {
+            return ActionOwner.Player;
+        }
+    }
+
+    public override ActionType ActionType
+    {
+        get
+        {
+            return ActionType.Damage;
+        }
+    }
+
+    public override ActionExecuteGroupOrder ActionExecuteGroupOrder
+    {
+        get
+        {
+            return ActionExecuteGroupOrder.HeroActions;
+        }
+    }
+
+    public override bool OnDestroyTry(bool isForceDestroy)
+    {
+        return true;
+    }
+
+    public override bool OnClickAction()
+    {
+        if (gameController.Enemy != null)
+        {
+            float dmg = gameController.Hero.CharacterDamage;
+            if (chanceToGetBonusCombo >= Random.Range(0f, 1f))
+            {
+                gameController.Hero.AddSuperAbilityPoints(bonusComboCount);
+                FloatingTextManager.Instance.CreateFloatingTextAt(string.Format("+{0} {1}", bonusComboCount, gameController.LangManager.GetString("combo")), gameController.Hero.FloatingTextSpawnPos);
+            }
+            Weapon weapon = gameController.Hero.Weapon;
+
+            if (weapon != null)
+            {
+                weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
+            }
+            FloatingTextManager.Instance.CreateFloatingTextAt(dmg.ToString("F1"), gameController.Enemy.FloatingTextSpawnPos);
+            gameController.Enemy.MakeDamage(dmg);
+            gameController.Hero.AttackAnimation();
+            // play sound
+            gameController.AudioSource.PlayOneShot(attackSound);
+        }
+        return true;
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class PlayerAttackAction : Action
+{
+    [SerializeField]
+    protected AudioClip attackSound;
+
+    public override ActionMoveType ActionMoveType
+    {
+        get
+        {
+            return ActionMoveType.RandomPosition;
+        }
+    }
+
+    public override ActionOwner ActionOwner
+    {
+        get
+        {
+            return ActionOwner.Player;
+        }
+    }
+
+    public override ActionType ActionType
+    {
+        get
+        {
+            return ActionType.Damage;
+        }
+    }
+
+    public override ActionExecuteGroupOrder ActionExecuteGroupOrder
+    {
+        get
+        {
+            return ActionExecuteGroupOrder.HeroActions;
+        }
+    }
+
+    public override bool OnDestroyTry(bool isForceDestroy)
+    {
+        return true;
+    }
+
+    public override bool OnClickAction()
+    {
+        if (gameController.Enemy != null)
+        {
+            gameController.Hero.PreAttackReport(this);
+            float dmg = gameController.Hero.CharacterDamage + gameController.Hero.PreAttackBonusDamage;
+            Weapon weapon = gameController.Hero.Weapon;
+
+            if (weapon != null)
+            {
+                weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
+            }
+            FloatingTextManager.Instance.CreateFloatingTextAt(dmg.ToString("F1"), gameController.Enemy.FloatingTextSpawnPos);
+            gameController.Enemy.MakeDamage(dmg);
+            gameController.Hero.AttackAnimation();
+            // play sound
+            gameController.AudioSource.PlayOneShot(attackSound);
+        }
+        return true;
+    }
+}
