@@ -63,7 +63,7 @@ public class HealAttacksBuff : IBuff
 
     void OnAttack(Action action)
     {
-        if (action.ActionOwner == TableActionOwner.Hero && action.ActionType == ActionType.Attack)
+        if (action.ActionOwner == ActionOwner.Player && action.ActionType == ActionType.Damage)
         {
             float heal = (gameController.Hero.MaxHp * healMultiplier);
             gameController.Hero.MakeHeal(heal);

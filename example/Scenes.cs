@@ -1,0 +1,30 @@
+using UnityEngine;
+using static SceneKit;
+
+/// <summary>Registers the scene builders (registration order = scene index) and holds what several scenes share.</summary>
+public static class Scenes
+{
+    public static void RegisterAll()
+    {
+        Engine.RegisterScene("CreateObjects", CreateObjectsScene.Build);
+        Engine.RegisterScene("Base", BaseScene.Build);
+        Engine.RegisterScene("Fight", FightScene.Build);
+        Engine.RegisterScene("Tutorial", TutorialScene.Build);
+    }
+
+    /// <summary>The AudioSource tagged "MainAudio" (game sounds).</summary>
+    public static AudioSource MainAudio()
+    {
+        var audio = Go<AudioSource>("MainAudio");
+        audio.gameObject.tag = "MainAudio";
+        return audio;
+    }
+
+    /// <summary>The loading panel (CanvasGroup) that scene-loading buttons show.</summary>
+    public static LoadingPanel LoadingPanel(Transform canvas)
+    {
+        var panel = Ui("LoadingPanel", canvas, 1920, 1080);
+        panel.AddComponent<CanvasGroup>();
+        return panel.AddComponent<LoadingPanel>();
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+public interface ICharacterBehavior
+{
+    List<Action> Actions { get; }
+
+    void TryToCreateBonusAction();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class AbilityBehaviour : MonoBehaviour
+{
+    public abstract HeroStats GetStats();
+}

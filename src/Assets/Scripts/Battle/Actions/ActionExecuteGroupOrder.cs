@@ -1,0 +1,6 @@
+public enum ActionExecuteGroupOrder
+{
+    HeroActions,
+    EnemyActions,
+    SpecialActions
+}

@@ -1,0 +1,5 @@
+public enum ActionMoveType
+{
+    RandomPosition,
+    MovingFromTheEnd
+}

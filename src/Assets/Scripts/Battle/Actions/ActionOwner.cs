@@ -1,0 +1,5 @@
+public enum ActionOwner
+{
+    Player,
+    Enemy
+}

@@ -1,0 +1,7 @@
+public enum ActionType
+{
+    Damage,
+    Heal,
+    Spell,
+    Special
+}

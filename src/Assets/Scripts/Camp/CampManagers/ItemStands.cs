@@ -1,0 +1,6 @@
+public enum ItemStands
+{
+    FirstWeaponStand,
+    SecondWeaponStand,
+    ShieldStand
+}

@@ -1,0 +1,8 @@
+public interface IPoolObject
+{
+    string Id { get; }
+
+    void OnCreate();
+
+    void OnPush();
+}

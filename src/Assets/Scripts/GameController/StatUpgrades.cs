@@ -1,0 +1,8 @@
+public enum StatUpgrades
+{
+    MaxHp,
+    MinDmg,
+    MaxDmg,
+    FullHeal,
+    ComboDamage
+}
