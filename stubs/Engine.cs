@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: the host API (scenes, prefabs, frames, input) and the lifecycle messages
+// Stand-in for Unity's player loop: the host API (scenes, prefabs, frames, input) and the lifecycle messages
 // (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, ...) sent by reflection.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for the Xft.XWeaponTrail asset (a weapon trail effect): remembers whether it is on.
+// Stand-in for the Xft.XWeaponTrail asset Unity projects use (a weapon trail effect): remembers whether it is on.
 using UnityEngine;
 
 namespace Xft
