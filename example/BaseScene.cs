@@ -87,7 +87,7 @@ public static class BaseScene
             "legendarySwordFirst", Prefabs.LegendarySwords[0], "legendarySwordSecond", Prefabs.LegendarySwords[1]);
 
         var window = Popup(Panel("ItemWindow", canvas, false, 800, 700));
-        var inner = Ui("ItemInnerWindow", window.transform, 600, 300);
+        var inner = Ui("ItemWindowContent", window.transform, 600, 300);
         var buyButton = Button("ItemBuyButton", inner.transform);
         Fields(Go<CampItemManager>("CampItemManager", canvas, true), "itemWindow", window, "innerWindowWithSize", inner,
             "statLinesContainer", Ui("ItemStatLines", inner.transform, 600, 100), "statLinePrefab", Prefabs.DescriptionLine,
@@ -103,7 +103,6 @@ public static class BaseScene
         var bought = Ui("LocationBoughtContent", panel.transform, 1000, 600).transform;
         var locked = Ui("LocationLockedContent", panel.transform, 1000, 600).transform;
         var willSoon = Ui("LocationWillSoonContent", panel.transform, 1000, 600).transform;
-        Text("LocationWillSoonText", willSoon, "Coming soon...");
         Fields(Go<LocationSelect>("LocationSelect", canvas, true), "fightSceneName", "Fight", "locationSelectPanel", panel,
             "contentBoughtPanel", bought, "contentLockedPanel", locked, "contentWillSoonPanel", willSoon,
             "backgroundImageBoughtPanel", Image("LocationImage", bought, null, 600, 300),

@@ -38,7 +38,7 @@ public static class FightScene
         progress.gameObject.AddComponent<FightStatistic>();
 
         var backWindow = Popup(Panel("BackToCampWindow", canvas, false, 600, 300));
-        Fields(Go<BackToCampFromFightWindow>("BackToCampFromFightWindow", canvas, true), "backToCampWindow", backWindow,
+        Fields(Go<BackToCampFromFightWindow>("BackToCampManager", canvas, true), "backToCampWindow", backWindow,
             "noButtons", new[] { Button("BackNoButton", backWindow.transform) }, "yesButton", Button("BackYesButton", backWindow.transform));
     }
 

@@ -19,9 +19,8 @@ public static class TutorialScene
 
         var view = Ui("TutorialView", canvas, 1000, 400).transform;
         var okPanel = Panel("TutorialOkPanel", view, false, 600, 200);
-        // TutorialView only shows and hides the combo message: its text is the scene's.
+        // TutorialView only shows and hides the combo message (art: a blank placeholder).
         var comboMessage = Ui("ComboMessage", view, 600, 100);
-        Text("ComboMessageText", comboMessage.transform, "Combo ready!");
         Fields(view.gameObject.AddComponent<TutorialView>(), "okPanel", okPanel, "okButton", Button("TutorialOkButton", okPanel.transform),
             "tutorialText", Text("TutorialText", view, "", 800), "comboMessage", comboMessage);
     }

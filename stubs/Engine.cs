@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Exception> exceptions = new List<Exception>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
         static string sceneToLoad;
 
         /// <summary>Real time per frame (seconds).</summary>
@@ -56,6 +57,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             sceneNames.Clear();
             sceneBuilders.Clear();
+            executionOrder.Clear();
             exceptions.Clear();
             sceneToLoad = null;
             CurrentSceneName = null;
@@ -77,6 +79,12 @@ namespace UnityEngine
         {
             sceneNames.Add(name);
             sceneBuilders.Add(build);
+        }
+
+        /// <summary>Project Settings' Script Execution Order: components of a type with a lower order start first.</summary>
+        public static void SetExecutionOrder(Type type, int order)
+        {
+            executionOrder[type] = order;
         }
 
         /// <summary>A GameObject outside every scene (no lifecycle, not found, never unloaded).</summary>
@@ -315,7 +323,7 @@ namespace UnityEngine
             for (int pass = 0; pass < 10; pass++)
             {
                 bool any = false;
-                foreach (Component c in components.ToArray())
+                foreach (Component c in components.OrderBy(c => executionOrder.GetValueOrDefault(c.GetType())).ToArray())
                 {
                     if (!c.started && c.awoken && c.enabledCalled && !c.destroyed && IsLive(c.m_GameObject))
                     {

@@ -212,6 +212,8 @@ public class CampShop : MonoBehaviour
         allShopItems.AddRange(FirstWeaponsStand);
         allShopItems.AddRange(SecondWeaponsStand);
         allShopItems.AddRange(ShieldStand);
+        allShopItems.Add(legendarySwordFirst);
+        allShopItems.Add(legendarySwordSecond);
     }
     void Start()
     {

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the game as the example does (same scenes, same input commands) on a fresh save folder.</summary>
+public partial class Play
+{
+    public readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "cq-test-" + Guid.NewGuid().ToString("N"));
+    public Player Player;
+
+    public string SavePath => Path.Combine(SaveFolder, "save.xml");
+
+    /// <summary>Launches the game; with a save written first when one is given.</summary>
+    public Play Launch(Save save = null, int seed = 7)
+    {
+        Directory.CreateDirectory(SaveFolder);
+        if (save != null)
+        {
+            using (FileStream file = new FileStream(SavePath, FileMode.Create))
+            {
+                new XmlSerializer(typeof(Save)).Serialize(file, save);
+            }
+        }
+        Player = new Player(SaveFolder, seed);
+        return this;
+    }
+
+    /// <summary>A player whose tutorial is done (and with this much gold) lands in the camp.</summary>
+    public Play LaunchAtCamp(float gold = 0, int heroLevel = 1)
+    {
+        Launch(new Save
+        {
+            GeneralMemento = new GeneralMemento { IsTutorialCompleted = true },
+            HeroUpgradeManagerMemento = new HeroUpgradeManagerMemento { GoldCount = gold, HeroLevel = heroLevel, WeaponId = 1000, ShieldId = 2000, QuestLevel = 1 },
+        });
+        Until(() => Engine.CurrentSceneName == "Base", 2);
+        Do("wait 0.1");
+        return this;
+    }
+
+    public Save ReadSave()
+    {
+        using (FileStream file = new FileStream(SavePath, FileMode.Open))
+        {
+            return (Save)new XmlSerializer(typeof(Save)).Deserialize(file);
+        }
+    }
+
+    public string Do(string command) => Player.Do(command);
+
+    /// <summary>Runs frames until the condition holds; fails after this many seconds of game frames.</summary>
+    public void Until(Func<bool> condition, float seconds = 10)
+    {
+        int frames = (int)Math.Ceiling(seconds / Engine.FrameStep);
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            Engine.Frame();
+        }
+        Assert.True(condition(), "condition not met within " + seconds + " s");
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    public static BaseGameController Game => Find<BaseGameController>();
+
+    public static GameObject Active(string name) => Engine.FindActive(name);
+
+    public static string TextOf(string name) => Active(name).GetComponent<UnityEngine.UI.Text>().text;
+
+    /// <summary>In a fight: waits for a tap-to-start and taps (the tutorial's ok button in the tutorial).</summary>
+    public void StartFight(float seconds = 10)
+    {
+        Until(() => Game != null && Game.IsTapToStart, seconds);
+        if (Active("TutorialOkButton") != null)
+        {
+            Do("click TutorialOkButton");
+        }
+        else
+        {
+            Do("tap");
+        }
+    }
+
+    /// <summary>Waits until the cursor is over a ready action that matches, then taps it; returns the action.</summary>
+    public global::Action TapOn(Func<global::Action, bool> match, float seconds = 10)
+    {
+        ActionPanelCursor cursor = Find<ActionPanelCursor>();
+        global::Action target = null;
+        Until(() =>
+        {
+            target = UnityEngine.Object.FindObjectsOfType<global::Action>().FirstOrDefault(a => match(a) && !a.IsAnimationPlaying()
+                && cursor.GetCursorRect().Overlaps(a.GetRect()));
+            return target != null;
+        }, seconds);
+        Do("tap");
+        return target;
+    }
+
+    /// <summary>Waits until the cursor is over no action, then taps (a miss-tap).</summary>
+    public void MissTap()
+    {
+        ActionPanelCursor cursor = Find<ActionPanelCursor>();
+        Until(() => cursor.IsMoving && !UnityEngine.Object.FindObjectsOfType<global::Action>().Any(a => cursor.GetCursorRect().Overlaps(a.GetRect())));
+        Do("tap");
+    }
+
+    public void NoExceptions()
+    {
+        Assert.Empty(Engine.Exceptions.Select(e => e.ToString()));
+    }
+}
