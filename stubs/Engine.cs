@@ -108,6 +108,7 @@ namespace UnityEngine
             sceneToLoad = null;
             var sceneRoots = objects.FindAll(o => o.transform.m_Parent is null && o.rootKind == ObjectKind.Scene);
             DestroyObjects(sceneRoots);
+            bool isFirstScene = CurrentSceneName == null;   // as Unity, the startup scene gets no OnLevelWasLoaded
             CurrentSceneName = name;
             building = true;
             try
@@ -136,7 +137,7 @@ namespace UnityEngine
             }
             foreach (Component c in components.ToArray())
             {
-                if (!c.destroyed && c.awoken && IsLive(c.m_GameObject))
+                if (!isFirstScene && !c.destroyed && c.awoken && IsLive(c.m_GameObject))
                 {
                     Send(c, "OnLevelWasLoaded", index);
                 }
