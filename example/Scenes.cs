@@ -10,8 +10,9 @@ public static class Scenes
         Engine.RegisterScene("Base", BaseScene.Build);
         Engine.RegisterScene("Fight", FightScene.Build);
         Engine.RegisterScene("Tutorial", TutorialScene.Build);
-        // Script Execution Order (Project Settings): the hero's behaviour gathers the selected abilities'
-        // stats before the hero first calculates its stats.
+        // Script Execution Order (Project Settings): a legendary weapon works out its damage, and the hero's
+        // behaviour gathers the selected abilities' stats, before the hero first calculates its stats.
+        Engine.SetExecutionOrder(typeof(LegendaryItem), -200);
         Engine.SetExecutionOrder(typeof(HeroBehavior), -100);
     }
 
