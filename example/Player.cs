@@ -128,7 +128,8 @@ public class Player
             foreach (Action action in Object.FindObjectsOfType<Action>())
             {
                 float x = action.GetCurrentPosition();
-                screen.AppendLine($"  {action.GetType().Name} ({action.ActionOwner}) x {x:F0}..{x + action.GetWidth():F0}");
+                string state = action.IsAnimationPlaying() ? " (animating: a tap misses it)" : "";
+                screen.AppendLine($"  {action.GetType().Name} ({action.ActionOwner}) x {x:F0}..{x + action.GetWidth():F0}{state}");
             }
         }
         return screen.ToString().TrimEnd();
