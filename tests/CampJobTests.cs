@@ -152,7 +152,7 @@ public class CampJobTests
         play.Do("click AbilitiesCloseButton");
         Assert.Equal("0", Play.TextOf("GoldText"));
 
-        play.StartFightFromCamp();
+        play.ToFight(false);
         Hero hero = Play.Find<Hero>();
         Assert.Contains(hero.GetComponent<HeroBehavior>().Actions, a => a is HealAction);
         Assert.Contains(hero.AbilitiesBehaviours, b => b is RageBehaviour);

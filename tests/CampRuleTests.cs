@@ -47,12 +47,12 @@ public class CampRuleTests
 
         // the mountains start at enemy level 5: quest 1 (reach level 5) is done only past it
         var play = new Play().LaunchAtCamp(WithMountainsBought(Play.CampSave(10)));
-        play.StartFightFromCamp();
+        play.ToFight();
         var progress = Play.Find<FightHeroProgressManager>();
         Assert.False(progress.IsQuestComplete());
         Assert.Equal(0, progress.GainedGoldFromQuest);
 
-        play.BeatEnemy();
+        play.KillEnemy();
         play.Until(() => Play.Active("UpgradeMaxHpButton") != null, 3);
         play.Do("click UpgradeMaxHpButton");
         play.Until(() => Play.Game.CurrentEnemyLevel == 6, 5);

@@ -33,14 +33,7 @@ public partial class Play
     /// <summary>A player whose tutorial is done (and with this much gold) lands in the camp.</summary>
     public Play LaunchAtCamp(float gold = 0, int heroLevel = 1)
     {
-        Launch(new Save
-        {
-            GeneralMemento = new GeneralMemento { IsTutorialCompleted = true },
-            HeroUpgradeManagerMemento = new HeroUpgradeManagerMemento { GoldCount = gold, HeroLevel = heroLevel, WeaponId = 1000, ShieldId = 2000, QuestLevel = 1 },
-        });
-        Until(() => Engine.CurrentSceneName == "Base", 2);
-        Do("wait 0.1");
-        return this;
+        return LaunchAtCamp(CampSave(gold, heroLevel));
     }
 
     public Save ReadSave()
@@ -84,29 +77,6 @@ public partial class Play
         {
             Do("tap");
         }
-    }
-
-    /// <summary>Waits until the cursor is over a ready action that matches, then taps it; returns the action.</summary>
-    public global::Action TapOn(Func<global::Action, bool> match, float seconds = 10)
-    {
-        ActionPanelCursor cursor = Find<ActionPanelCursor>();
-        global::Action target = null;
-        Until(() =>
-        {
-            target = UnityEngine.Object.FindObjectsOfType<global::Action>().FirstOrDefault(a => match(a) && !a.IsAnimationPlaying()
-                && cursor.GetCursorRect().Overlaps(a.GetRect()));
-            return target != null;
-        }, seconds);
-        Do("tap");
-        return target;
-    }
-
-    /// <summary>Waits until the cursor is over no action, then taps (a miss-tap).</summary>
-    public void MissTap()
-    {
-        ActionPanelCursor cursor = Find<ActionPanelCursor>();
-        Until(() => cursor.IsMoving && !UnityEngine.Object.FindObjectsOfType<global::Action>().Any(a => cursor.GetCursorRect().Overlaps(a.GetRect())));
-        Do("tap");
     }
 
     public void NoExceptions()

@@ -52,15 +52,9 @@ public partial class Play
             }
             groups.Add(memento);
         }
-        Launch(new Save
-        {
-            GeneralMemento = new GeneralMemento { IsTutorialCompleted = true },
-            HeroUpgradeManagerMemento = new HeroUpgradeManagerMemento { HeroLevel = 1, WeaponId = 1000, ShieldId = 2000, QuestLevel = 1 },
-            AbilityManagerMemento = new AbilityManagerMemento { Groups = groups },
-        });
-        Until(() => Engine.CurrentSceneName == "Base", 2);
-        Do("wait 0.1");
-        return this;
+        Save save = CampSave();
+        save.AbilityManagerMemento = new AbilityManagerMemento { Groups = groups };
+        return LaunchAtCamp(save);
     }
 
     /// <summary>Waits until the cursor is well inside a ready action that matches and over no other ready action, then taps.</summary>
@@ -99,7 +93,7 @@ public partial class Play
         Do("tap");
     }
 
-    /// <summary>Taps hero actions, and fires the combo once it is full, until the current enemy dies.</summary>
+    /// <summary>Taps every action the cursor meets (attacks, blocks), and fires the combo once it is full, until the current enemy dies.</summary>
     public void KillEnemy()
     {
         Enemy enemy = Enemy;
@@ -112,7 +106,7 @@ public partial class Play
             }
             else
             {
-                Tap(a => a.ActionOwner == ActionOwner.Player);
+                Tap(a => true);
             }
         }
     }
