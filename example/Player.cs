@@ -107,7 +107,10 @@ public class Player
             Text text = o.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
             {
-                screen.AppendLine($"  {o.name}: {text.text}");
+                // an ability button's level text is named after its ability
+                AbilityUI abilityUI = o.GetComponentInParent<AbilityUI>();
+                string name = abilityUI != null && abilityUI.Ability != null ? abilityUI.Ability.AbilityName : o.name;
+                screen.AppendLine($"  {name}: {text.text}");
             }
         }
         Hero hero = Object.FindObjectOfType<Hero>();
