@@ -88,6 +88,10 @@ public class CampRuleTests
         Assert.Equal("Frost blade +4", Play.TextOf("ItemNameText"));
         Assert.Equal("Buy 360", Play.TextOf("ItemBuyText"));
         Assert.Equal((4, 3000), (play.ReadSave().HeroUpgradeManagerMemento.LegendaryLevel, play.ReadSave().HeroUpgradeManagerMemento.WeaponId));
+
+        // the next camp finds the legendary sword again by its id
+        play.Relaunch();
+        Assert.Equal(3000, Play.Find<HeroUpgradeManager>().CurrentHeroWeapon.ItemId);
         play.NoExceptions();
     }
 
