@@ -26,9 +26,7 @@ public static class CreateObjectsScene
 
     static T Manager<T>(string name) where T : Component
     {
-        var manager = Go<T>(name);
-        manager.gameObject.tag = "DontDestroy";
-        return manager;
+        return Tagged(Go(name), "DontDestroy").AddComponent<T>();
     }
 
     /// <summary>

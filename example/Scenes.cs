@@ -19,9 +19,7 @@ public static class Scenes
     /// <summary>The AudioSource tagged "MainAudio" (game sounds).</summary>
     public static AudioSource MainAudio()
     {
-        var audio = Go<AudioSource>("MainAudio");
-        audio.gameObject.tag = "MainAudio";
-        return audio;
+        return Tagged(Go("MainAudio"), "MainAudio").AddComponent<AudioSource>();
     }
 
     /// <summary>The loading panel (CanvasGroup) that scene-loading buttons show.</summary>

@@ -48,7 +48,7 @@ public class CampJobTests
         play.Relaunch();
         Assert.Equal("250", Play.TextOf("GoldText"));
         Assert.Equal("Уровень 1", Play.TextOf("LevelText"));
-        Assert.Equal("item_shield_2", Play.Active("HeroShield").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("item_shield_2", Play.SpriteOf("HeroShield"));
         Assert.NotNull(Play.Active("ShieldStandSoldOut"));
         Assert.False(Play.Find<SoundManager>().IsSoundOn);
         Ability heal = Play.Find<AbilityManager>().GetActiveAbilities().Single();
@@ -71,7 +71,7 @@ public class CampJobTests
         Assert.Equal("1234", Play.TextOf("GoldText"));
         Assert.Equal("Level 4", Play.TextOf("LevelText"));
         Assert.Equal("25%", Play.TextOf("XpProgressText"));
-        Assert.Equal(0.25f, Play.Active("XpBarFill").GetComponent<Image>().fillAmount);
+        Assert.Equal(0.25f, Play.Fill("XpBar"));
         Assert.Equal("Reach enemy level 10: +150 gold", Play.TextOf("QuestText"));
         Assert.NotNull(Play.Active("HardModeWindow"));
         play.Do("click HardModeOkButton");
@@ -95,7 +95,7 @@ public class CampJobTests
         play.Do("click ItemBuyButton");
         Assert.Null(Play.Active("ItemWindow"));
         Assert.Equal("50", Play.TextOf("GoldText"));
-        Assert.Equal("item_sword_2", Play.Active("HeroWeapon").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("item_sword_2", Play.SpriteOf("HeroWeapon"));
         // that was the last sword: the weapon stands now offer the legendary ones
         Assert.Equal("item_legendary_sword_1", Play.SpriteOf("FirstWeaponStandImage"));
         Assert.Equal("item_legendary_sword_2", Play.SpriteOf("SecondWeaponStandImage"));

@@ -87,7 +87,8 @@ public class CampRuleTests
         play.Do("click SecondWeaponStand");
         Assert.Equal("Frost blade +4", Play.TextOf("ItemNameText"));
         Assert.Equal("Buy 360", Play.TextOf("ItemBuyText"));
-        Assert.Equal((4, 3000), (play.ReadSave().HeroUpgradeManagerMemento.LegendaryLevel, play.ReadSave().HeroUpgradeManagerMemento.WeaponId));
+        HeroUpgradeManagerMemento saved = play.ReadSave().HeroUpgradeManagerMemento;
+        Assert.Equal((4, 3000), (saved.LegendaryLevel, saved.WeaponId));
 
         // the next camp finds the legendary sword again by its id
         play.Relaunch();
@@ -105,7 +106,7 @@ public class CampRuleTests
         play.Do("click ItemBuyButton");
 
         Assert.Equal("0", Play.TextOf("GoldText"));
-        Assert.Equal("item_shield_2", Play.Active("HeroShield").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("item_shield_2", Play.SpriteOf("HeroShield"));
         Assert.Null(Play.Active("ShieldStand"));
         Assert.NotNull(Play.Active("ShieldStandSoldOut"));
         Assert.Equal(0, Play.Find<CampShop>().GetCost(ItemStands.ShieldStand));
@@ -126,7 +127,8 @@ public class CampRuleTests
         Assert.Equal("199", Play.TextOf("GoldText"));
         Assert.Equal(1000, Play.Find<HeroUpgradeManager>().CurrentHeroWeapon.ItemId);
         Assert.Equal("item_sword_2", Play.SpriteOf("FirstWeaponStandImage"));
-        Assert.Equal((199f, 1000), (play.ReadSave().HeroUpgradeManagerMemento.GoldCount, play.ReadSave().HeroUpgradeManagerMemento.WeaponId));
+        HeroUpgradeManagerMemento saved = play.ReadSave().HeroUpgradeManagerMemento;
+        Assert.Equal((199f, 1000), (saved.GoldCount, saved.WeaponId));
         play.NoExceptions();
     }
 
@@ -173,7 +175,7 @@ public class CampRuleTests
         // a save with only the general part: the camp opens with every other part at its start values
         var partial = new Play().LaunchAtCamp(new Save { GeneralMemento = new GeneralMemento { IsTutorialCompleted = true } });
         Assert.Equal("Level 1", Play.TextOf("LevelText"));
-        Assert.Equal("item_sword_1", Play.Active("HeroWeapon").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("item_sword_1", Play.SpriteOf("HeroWeapon"));
         Save completed = partial.ReadSave();
         Assert.Equal((1, 1), (completed.CampShopMemento.WeaponLvl, completed.HeroUpgradeManagerMemento.QuestLevel));
         Assert.NotNull(completed.AbilityManagerMemento);

@@ -224,10 +224,7 @@ public class FightJobTests
         // On to the boss (every third enemy): Antonidas.
         for (int i = 0; i < 2; i++)
         {
-            play.KillEnemy();
-            play.Until(() => Play.Active("UpgradePanel") != null, 3);
-            play.Do("click UpgradeFullHealButton");
-            play.StartFight();
+            play.ToNextEnemy();
         }
         Assert.Equal("Antonidas", Play.Enemy.EnemyName);
         var special = play.Aim(a => a is AntonidasSpecialAttack);
@@ -244,10 +241,7 @@ public class FightJobTests
     {
         var play = new Play().LaunchAtCamp(gold: 10).ToFight();
         Hero hero = Play.Hero;
-        play.KillEnemy();
-        play.Until(() => Play.Active("UpgradePanel") != null, 3);
-        play.Do("click UpgradeFullHealButton");
-        play.StartFight();
+        play.ToNextEnemy();
         play.Die();
         play.Until(() => Play.Active("XpGainWindow") != null, 2);
         Assert.Equal("Hero level - 1", Play.TextOf("HeroLevelText"));

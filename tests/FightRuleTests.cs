@@ -33,7 +33,7 @@ public class FightRuleTests
         Assert.Equal(80f, goblin.MaxHp, 3);
         Assert.Equal(3f, goblin.MinDamage, 3);
         Assert.Equal(7f, goblin.MaxDamage, 3);
-        typeof(BaseGameController).GetProperty("CurrentEnemyLevel").SetValue(Play.Game, 12);
+        Play.SetEnemyLevel(12);
         Assert.Equal(40f + 40 * 12 * 2, goblin.MaxHp, 3);
         Assert.Equal(3f * 12 * 2.1f, goblin.MinDamage, 3);
         Assert.Equal(7f * 12 * 2.1f, goblin.MaxDamage, 3);
@@ -117,9 +117,7 @@ public class FightRuleTests
         Assert.Equal(heroHp, hero.CurrentHp);
 
         // An action still showing is not there yet: the tap is a miss.
-        var before = Play.Actions;
-        Play.Panel.SpawnAction(Prefabs.PlayerAttack, hero, true);
-        var showing = Play.Actions.Single(a => !before.Contains(a));
+        var showing = play.SpawnShowing(Prefabs.PlayerAttack);
         play.Hit(showing);
         Assert.True(hero.CurrentHp < heroHp);
 
@@ -215,6 +213,7 @@ public class FightRuleTests
         float min = hero.MinDamage;
         int points = 0, heroActions = 0;
         float hp = 0, dealt = 0;
+        int HeroActions() => Play.Actions.Count(a => a.ActionOwner == ActionOwner.Player && a.gameObject.activeSelf);
 
         // Hits the attack until its effect shows (asserting each hit's damage); fails if it never does.
         void Sometimes(string ability, System.Func<bool> effect, float damage = 0)
@@ -224,7 +223,7 @@ public class FightRuleTests
                 play.Until(() => !enemy.IsStunned);
                 hero.MakeDamage(hero.CurrentHp - 50);
                 points = hero.CurrentSuperAbilityPoints;
-                heroActions = Play.Actions.Count(a => a.ActionOwner == ActionOwner.Player && a.gameObject.activeSelf);
+                heroActions = HeroActions();
                 hp = hero.CurrentHp;
                 dealt = play.DamageOf(ability);
                 bool seen = effect();
@@ -246,7 +245,7 @@ public class FightRuleTests
         Sometimes("perfect_attack", () => hero.CurrentSuperAbilityPoints > points + 1);
         Assert.Equal(points + 2, hero.CurrentSuperAbilityPoints);
         Sometimes("stun_attack", () => enemy.IsStunned);
-        Sometimes("lucky_attack", () => Play.Actions.Count(a => a.ActionOwner == ActionOwner.Player && a.gameObject.activeSelf) > heroActions + 1);
+        Sometimes("lucky_attack", () => HeroActions() > heroActions + 1);
 
         // Poison attack always poisons: 0.05 min damage a tick, three ticks.
         Assert.Equal(min * 1.05f, play.DamageOf("poison_attack"), 3);
@@ -436,16 +435,12 @@ public class FightRuleTests
     [Fact]
     public void ResultsWindowFillsTheXpLevelByLevelShowsTheQuestGoldSharesAndRetrySaves()
     {
-        var play = new Play().Launch(new Save
-        {
-            GeneralMemento = new GeneralMemento { IsTutorialCompleted = true },
-            HeroUpgradeManagerMemento = new HeroUpgradeManagerMemento { HeroXp = 950, HeroLevel = 1, WeaponId = 1000, ShieldId = 2000, QuestLevel = 1 },
-        });
-        play.Until(() => Engine.CurrentSceneName == "Base", 2);
-        play.Do("wait 0.1");
+        Save save = Play.CampSave();
+        save.HeroUpgradeManagerMemento.HeroXp = 950;
+        var play = new Play().LaunchAtCamp(save);
         play.ToFight();
         Play.Find<FightHeroProgressManager>().AddXp(5);                       // 100 * (10 + 5 - 1) / 16 = 87.5
-        typeof(BaseGameController).GetProperty("CurrentEnemyLevel").SetValue(Play.Game, 6);   // past the quest's level 5
+        Play.SetEnemyLevel(6);                                                // past the quest's level 5
         Play.Hero.MakeDamage(1000);
         play.Until(() => Play.Active("XpGainWindow") != null, 2);
         Assert.Equal("Quest: +80 gold", Play.TextOf("QuestGoldText"));
@@ -468,7 +463,7 @@ public class FightRuleTests
         Assert.Contains("putExtra(android.content.Intent.EXTRA_TEXT, My best combo is 0 and I reached level 6!", output.ToString());
 
         play.Do("click RetryButton");
-        play.Until(() => Play.Game != null && Play.Game.IsTapToStart);
+        play.UntilTapToStart();
         Assert.Equal(1, Play.Game.CurrentEnemyLevel);
         var saved = play.ReadSave();
         Assert.Equal((2, 80f, 2), (saved.HeroUpgradeManagerMemento.HeroLevel, saved.HeroUpgradeManagerMemento.GoldCount, saved.HeroUpgradeManagerMemento.QuestLevel));

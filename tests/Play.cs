@@ -18,9 +18,9 @@ public partial class Play
     /// <summary>Launches the game; with a save written first when one is given.</summary>
     public Play Launch(Save save = null, int seed = 7)
     {
-        Directory.CreateDirectory(SaveFolder);
         if (save != null)
         {
+            Directory.CreateDirectory(SaveFolder);
             using (FileStream file = new FileStream(SavePath, FileMode.Create))
             {
                 new XmlSerializer(typeof(Save)).Serialize(file, save);
@@ -28,12 +28,6 @@ public partial class Play
         }
         Player = new Player(SaveFolder, seed);
         return this;
-    }
-
-    /// <summary>A player whose tutorial is done (and with this much gold) lands in the camp.</summary>
-    public Play LaunchAtCamp(float gold = 0, int heroLevel = 1)
-    {
-        return LaunchAtCamp(CampSave(gold, heroLevel));
     }
 
     public Save ReadSave()
@@ -64,20 +58,6 @@ public partial class Play
     public static GameObject Active(string name) => Engine.FindActive(name);
 
     public static string TextOf(string name) => Active(name).GetComponent<UnityEngine.UI.Text>().text;
-
-    /// <summary>In a fight: waits for a tap-to-start and taps (the tutorial's ok button in the tutorial).</summary>
-    public void StartFight(float seconds = 10)
-    {
-        Until(() => Game != null && Game.IsTapToStart, seconds);
-        if (Active("TutorialOkButton") != null)
-        {
-            Do("click TutorialOkButton");
-        }
-        else
-        {
-            Do("tap");
-        }
-    }
 
     public void NoExceptions()
     {

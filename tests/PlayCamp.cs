@@ -13,6 +13,12 @@ public partial class Play
         };
     }
 
+    /// <summary>A player whose tutorial is done (and with this much gold) lands in the camp.</summary>
+    public Play LaunchAtCamp(float gold = 0, int heroLevel = 1)
+    {
+        return LaunchAtCamp(CampSave(gold, heroLevel));
+    }
+
     /// <summary>Launches with this save and waits for the camp.</summary>
     public Play LaunchAtCamp(Save save)
     {
@@ -34,5 +40,11 @@ public partial class Play
         return this;
     }
 
-    public static string SpriteOf(string name) => Active(name).GetComponent<UnityEngine.UI.Image>().sprite.name;
+    /// <summary>The name of the sprite the active object shows: its UI Image's, else its SpriteRenderer's.</summary>
+    public static string SpriteOf(string name)
+    {
+        GameObject shown = Active(name);
+        UnityEngine.UI.Image image = shown.GetComponent<UnityEngine.UI.Image>();
+        return (image != null ? image.sprite : shown.GetComponent<SpriteRenderer>().sprite).name;
+    }
 }

@@ -27,9 +27,44 @@ public partial class Play
         }
         else
         {
-            Until(() => Game != null && Game.IsTapToStart);
+            UntilTapToStart();
         }
         return this;
+    }
+
+    /// <summary>In a fight: waits until the game waits for a tap to start.</summary>
+    public void UntilTapToStart(float seconds = 10)
+    {
+        Until(() => Game != null && Game.IsTapToStart, seconds);
+    }
+
+    /// <summary>In a fight: waits for a tap-to-start and taps (the tutorial's ok button in the tutorial).</summary>
+    public void StartFight(float seconds = 10)
+    {
+        UntilTapToStart(seconds);
+        if (Active("TutorialOkButton") != null)
+        {
+            Do("click TutorialOkButton");
+        }
+        else
+        {
+            Do("tap");
+        }
+    }
+
+    /// <summary>Kills the current enemy, takes the full heal upgrade and starts the fight with the next one.</summary>
+    public void ToNextEnemy()
+    {
+        KillEnemy();
+        Until(() => Active("UpgradePanel") != null, 3);
+        Do("click UpgradeFullHealButton");
+        StartFight();
+    }
+
+    /// <summary>Sets the fight's enemy level (the property's setter is not public).</summary>
+    public static void SetEnemyLevel(int level)
+    {
+        typeof(BaseGameController).GetProperty("CurrentEnemyLevel").SetValue(Game, level);
     }
 
     /// <summary>Launches at the camp with these abilities (keys as in Prefabs.AbilityGroups) bought and selected in the save.</summary>
@@ -71,9 +106,8 @@ public partial class Play
         global::Action target = null;
         Until(() =>
         {
-            Rect cursor = Cursor.GetCursorRect();
-            Rect inner = new Rect(cursor.x + 30, 0, cursor.width - 60, cursor.height);
-            Rect outer = new Rect(cursor.x - 30, 0, cursor.width + 60, cursor.height);
+            Rect inner = CursorRect(-30);
+            Rect outer = CursorRect(30);
             var ready = Actions.Where(a => !a.IsAnimationPlaying()).ToList();
             target = ready.FirstOrDefault(a => match(a) && inner.Overlaps(a.GetRect()));
             return Cursor.IsMoving && target != null && ready.All(a => a == target || !outer.Overlaps(a.GetRect()));
@@ -86,11 +120,17 @@ public partial class Play
     {
         Until(() =>
         {
-            Rect cursor = Cursor.GetCursorRect();
-            Rect outer = new Rect(cursor.x - 30, 0, cursor.width + 60, cursor.height);
+            Rect outer = CursorRect(30);
             return Cursor.IsMoving && !Actions.Any(a => outer.Overlaps(a.GetRect()));
         });
         Do("tap");
+    }
+
+    /// <summary>The cursor's rect, widened by margin on the left and right (narrowed when margin is negative).</summary>
+    static Rect CursorRect(float margin)
+    {
+        Rect cursor = Cursor.GetCursorRect();
+        return new Rect(cursor.x - margin, 0, cursor.width + 2 * margin, cursor.height);
     }
 
     /// <summary>Taps every action the cursor meets (attacks, blocks), and fires the combo once it is full, until the current enemy dies.</summary>
@@ -133,18 +173,27 @@ public partial class Play
         Do("wait 0.3");
     }
 
-    /// <summary>Spawns this action prefab for its owner and waits until it has shown.</summary>
-    public global::Action Spawn(global::Action prefab)
+    /// <summary>Spawns this action prefab for its owner; returns it while it is still showing.</summary>
+    public global::Action SpawnShowing(global::Action prefab)
     {
         var before = Actions;
         Assert.True(Panel.SpawnAction(prefab, prefab.ActionOwner == ActionOwner.Player ? (Character)Hero : Enemy, true));
-        var action = Actions.Single(a => !before.Contains(a));
+        return Actions.Single(a => !before.Contains(a));
+    }
+
+    /// <summary>Spawns this action prefab for its owner and waits until it has shown.</summary>
+    public global::Action Spawn(global::Action prefab)
+    {
+        var action = SpawnShowing(prefab);
         Do("wait 0.25");
         return action;
     }
 
+    /// <summary>The hero action prefab of an ability (by key, level 1).</summary>
+    public static global::Action ActionOf(string ability) => Prefabs.UsableAbilities[ability][0].AbilityActions[0];
+
     /// <summary>The hero action of an ability (by key) spawned on the panel.</summary>
-    public global::Action Spawn(string ability) => Spawn(Prefabs.UsableAbilities[ability][0].AbilityActions[0]);
+    public global::Action Spawn(string ability) => Spawn(ActionOf(ability));
 
     /// <summary>Puts the (stopped) cursor over the action and taps.</summary>
     public void Hit(global::Action action)
@@ -170,7 +219,7 @@ public partial class Play
     }
 
     /// <summary>Heals the enemy to full, spawns the action (or the ability's), hits it; returns the enemy's hp lost.</summary>
-    public float DamageOf(string ability) => DamageOf(Prefabs.UsableAbilities[ability][0].AbilityActions[0]);
+    public float DamageOf(string ability) => DamageOf(ActionOf(ability));
 
     public float DamageOf(global::Action prefab)
     {
