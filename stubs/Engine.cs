@@ -324,7 +324,7 @@ namespace UnityEngine
             for (int pass = 0; pass < 10; pass++)
             {
                 bool any = false;
-                foreach (Component c in components.OrderBy(c => executionOrder.GetValueOrDefault(c.GetType())).ToArray())
+                foreach (Component c in components.Where(c => !c.started).OrderBy(c => executionOrder.GetValueOrDefault(c.GetType())).ToArray())
                 {
                     if (!c.started && c.awoken && c.enabledCalled && !c.destroyed && IsLive(c.m_GameObject))
                     {
