@@ -115,10 +115,10 @@ public class FightJobTests
         play.Do("wait 0.6");
         Assert.Equal((int)hero.CurrentHp / (float)(int)hero.MaxHp, Play.Fill("HeroHpBar"), 3);
 
-        // With the combo full, a tap on nothing fires the combo attack.
+        // With the combo full (blocks fill it and leave the enemy alive), a tap on nothing fires the combo attack.
         while (hero.CurrentSuperAbilityPoints < hero.RequiredPointsToSuperAbility)
         {
-            play.Tap(a => a.ActionOwner == ActionOwner.Player || a is EnemyAttackAction);
+            play.Tap(a => a.ActionOwner == ActionOwner.Enemy);
         }
         float combo = hero.SuperAbilityDamage;
         Assert.Equal(combo.ToString("F1"), Play.TextOf("ComboPowerText"));
@@ -198,28 +198,22 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J14_EnemyShieldTakesThreeTapsAndTheBossSpecialSpawnsAnAttackOnATap()
+    public void J14_ShieldAndBossSpecialAnswerTapsAndLeaveThePanelAtTheEnd()
     {
         var play = new Play().LaunchAtCamp().ToFight();
         Hero hero = Play.Hero;
         var shield = play.Aim(a => a is EnemyShieldAction);
         Image image = shield.transform.GetChild(0).GetComponent<Image>();
         Assert.Equal("shield_tap_3", image.sprite.name);
-        for (int taps = 1; taps <= 3; taps++)
-        {
-            play.Aim(a => a == shield);
-            float hp = hero.CurrentHp;
-            int points = hero.CurrentSuperAbilityPoints;
-            play.Do("tap");
-            Assert.Equal(hp, hero.CurrentHp);
-            Assert.Equal(taps < 3 ? points : points + 1, hero.CurrentSuperAbilityPoints);
-            if (taps < 3)
-            {
-                Assert.Equal("shield_tap_" + (3 - taps), image.sprite.name);
-            }
-        }
-        play.Do("wait 0.3");
-        Assert.False(shield.gameObject.activeSelf);
+        float hp = hero.CurrentHp;
+        int points = hero.CurrentSuperAbilityPoints;
+        play.Do("tap");
+        Assert.Equal(hp, hero.CurrentHp);
+        Assert.Equal(points, hero.CurrentSuperAbilityPoints);
+        Assert.Equal("shield_tap_2", image.sprite.name);
+        // Let through, it hits the hero at the left end and leaves the panel.
+        play.Until(() => !shield.gameObject.activeSelf);
+        Assert.True(hero.CurrentHp < hp);
 
         // On to the boss (every third enemy): Antonidas.
         for (int i = 0; i < 2; i++)
@@ -232,7 +226,9 @@ public class FightJobTests
         play.Do("tap");
         Assert.Equal(attacks + 1, Play.Actions.Count(a => a is EnemyAttackAction));
         Assert.Contains(special, Play.Actions);
-
+        // Let through, it leaves the panel, and a second special comes in the same fight.
+        play.Until(() => !special.gameObject.activeSelf);
+        play.Until(() => Play.Actions.Any(a => a is AntonidasSpecialAttack), 30);
         play.NoExceptions();
     }
 

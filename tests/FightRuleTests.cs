@@ -405,18 +405,26 @@ public class FightRuleTests
         play.Do("wait 0.3");
         Assert.False(shield.gameObject.activeSelf);   // two taps were left
 
-        // A bomb that reaches the end hits like an attack.
-        float hp = hero.CurrentHp;
-        play.Spawn(Prefabs.EnemyBomb);
-        play.Until(() => hero.CurrentHp < hp);
-        Assert.Equal(3f, hp - hero.CurrentHp, 3);
+        // A bomb or an untapped shield that reaches the end hits like an attack and leaves the panel.
+        float hp;
+        foreach (var prefab in new[] { Prefabs.EnemyBomb, Prefabs.EnemyShield })
+        {
+            hp = hero.CurrentHp;
+            var action = play.Spawn(prefab);
+            play.Until(() => hero.CurrentHp < hp);
+            Assert.Equal(3f, hp - hero.CurrentHp, 3);
+            play.Do("wait 0.3");
+            Assert.False(action.gameObject.activeSelf);
+        }
 
-        // Antonidas' special spawns an enemy attack on each tap and stays.
+        // Antonidas' special spawns an enemy attack on each tap and stays; at the end it leaves, spawning none.
         var special = play.Spawn(Prefabs.AntonidasSpecial);
         int attacks = Play.Actions.Count(a => a is EnemyAttackAction);
         play.Hit(special);
         Assert.Equal(attacks + 1, Play.Actions.Count(a => a is EnemyAttackAction));
         Assert.Contains(special, Play.Actions);
+        play.Until(() => !special.gameObject.activeSelf);
+        Assert.Equal(attacks + 1, Play.Actions.Count(a => a is EnemyAttackAction));
         Play.Panel.DestroyAllActionsByOwner(ActionOwner.Enemy);
         play.Do("wait 0.3");
 
@@ -429,6 +437,17 @@ public class FightRuleTests
         hp = hero.CurrentHp;
         play.Until(() => hero.CurrentHp < hp, 20);
         Assert.Equal(6f, hp - hero.CurrentHp, 3);
+        play.Do("wait 0.3");
+        Assert.False(razelikh.gameObject.activeSelf);
+
+        // Enemy attacks speed up with the enemy level: 200 px/s at level 0, 300 at level 25.
+        Play.SetEnemyLevel(10);
+        var attack = play.Spawn(Prefabs.EnemyAttack);
+        float start = attack.GetCurrentPosition();
+        play.Do("wait 1");
+        Assert.Equal(240f, start - attack.GetCurrentPosition(), 0);
+        hp = hero.CurrentHp;
+        play.Until(() => hero.CurrentHp < hp);
         play.NoExceptions();
     }
 

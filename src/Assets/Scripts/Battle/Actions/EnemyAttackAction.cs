@@ -3,7 +3,7 @@ using UnityEngine;
 public class EnemyAttackAction : MovableAction
 {
 
-    [SerializeField] protected Vector2 maxActionVelocity = new Vector2(300f, 0f);
+    [SerializeField] protected Vector2 maxActionVelocity = new Vector2(-300f, 0f);
     /// <summary>
     /// How many lvls to max velocity.
     /// </summary>

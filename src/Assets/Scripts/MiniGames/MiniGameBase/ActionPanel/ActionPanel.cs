@@ -261,7 +261,7 @@ public class ActionPanel : MonoBehaviour
         return true;
     }
 
-    public void FinishAction(Action action, bool isForceDestroy = false)
+    public void FinishAction(Action action, bool isForceDestroy = true)
     {
         if (this.spawnedActions.ContainsKey(action.ActionExecuteGroupOrder) && this.spawnedActions[action.ActionExecuteGroupOrder].Contains(action))
         {
