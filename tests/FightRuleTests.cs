@@ -203,6 +203,27 @@ public class FightRuleTests
     }
 
     [Fact]
+    public void APoisonTickThatKillsStillFinishesTheTap()
+    {
+        var play = new Play().LaunchAtCamp().ToFight();
+        foreach (string poison in new[] { "poison_strike", "poison_attack" })
+        {
+            play.Quiet();
+            Enemy enemy = Play.Enemy;
+            var action = play.Spawn(poison);
+            enemy.MakeDamage(enemy.CurrentHp - 1.05f);   // the first tick kills
+            int points = Play.Hero.CurrentSuperAbilityPoints;
+            play.Hit(action);
+            Assert.True(enemy.IsDead);
+            Assert.Equal(points + 1, Play.Hero.CurrentSuperAbilityPoints);
+            play.Do("wait 0.3");
+            Assert.False(action.gameObject.activeSelf);
+            play.NoExceptions();
+            play.ToNextEnemy();
+        }
+    }
+
+    [Fact]
     public void ChanceAttacksHitForTheMinAndOnlySometimesAddTheirEffect()
     {
         var play = new Play().LaunchAtCamp().ToFight();
@@ -362,14 +383,13 @@ public class FightRuleTests
         Assert.Equal(min + combo * 0.1f, dealt, 3);
         Assert.Equal(min, play.DamageOf(Prefabs.PlayerAttack), 3);
 
-        // Rage changes the hero's damage once the enemy is under 30% hp (to 0.3 of it: reported, the
-        // description promises more), and drops it when that enemy dies.
+        // Rage adds 30% to the hero's damage once the enemy is under 30% hp, and drops it when that enemy dies.
         hero.CalculateCurrentStats();
         min = hero.MinDamage;
         enemy.MakeDamage(enemy.CurrentHp - enemy.MaxHp * 0.35f);
         Assert.Equal(min, hero.MinDamage, 3);
         enemy.MakeDamage(enemy.MaxHp * 0.1f);
-        Assert.NotEqual(min, hero.MinDamage, 3);
+        Assert.Equal(min * 1.3f, hero.MinDamage, 3);
         enemy.MakeDamage(enemy.CurrentHp);
         Assert.Equal(min, hero.MinDamage, 3);
         play.NoExceptions();

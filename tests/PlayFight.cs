@@ -133,11 +133,11 @@ public partial class Play
         return new Rect(cursor.x - margin, 0, cursor.width + 2 * margin, cursor.height);
     }
 
-    /// <summary>Taps every action the cursor meets (attacks, blocks), and fires the combo once it is full, until the current enemy dies.</summary>
+    /// <summary>Taps every action the cursor meets (attacks, blocks), and fires the combo once it is full, until the current enemy (if any) dies.</summary>
     public void KillEnemy()
     {
         Enemy enemy = Enemy;
-        while (enemy.CurrentHp >= 1)
+        while (enemy != null && enemy.CurrentHp >= 1)
         {
             if (Hero.CurrentSuperAbilityPoints >= Hero.RequiredPointsToSuperAbility)
             {

@@ -54,16 +54,17 @@ public class PoisonStrikeAction : Action
     {
         if(gameController.Enemy != null)
         {
+            Enemy enemy = gameController.Enemy;
             float damage = gameController.Hero.MaxDamage * poisonMaxDamageMultiplier;
 
             float clickDamage = gameController.Hero.MinDamage;
             gameController.Enemy.BuffManager.AddBuff(new PoisonDebuff(interval, damage, duration));
             
             Weapon weapon = gameController.Hero.Weapon;
-            if(weapon != null) weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
+            if(weapon != null) weapon.CreateEffectOnAttack(enemy.transform.position);
 
-            FloatingTextManager.Instance.CreateFloatingTextAt(clickDamage.ToString("F1"), gameController.Enemy.FloatingTextSpawnPos);
-            gameController.Enemy.MakeDamage(clickDamage);
+            FloatingTextManager.Instance.CreateFloatingTextAt(clickDamage.ToString("F1"), enemy.FloatingTextSpawnPos);
+            enemy.MakeDamage(clickDamage);
             gameController.Hero.AttackAnimation();
             gameController.AudioSource.PlayOneShot(attackSound);
         }

@@ -28,8 +28,8 @@ public class RageBehaviour : AbilityBehaviour
         if (gameController.Enemy == null) return;
         if ((gameController.Enemy.CurrentHp / gameController.Enemy.MaxHp) < minLimitOfEnemyHpPercent)
         {
-            stats.MinDamageMultiplayer = bonusDamage;
-            stats.MaxDamageMultiplayer = bonusDamage;
+            stats.MinDamageMultiplayer = 1 + bonusDamage;
+            stats.MaxDamageMultiplayer = 1 + bonusDamage;
             gameController.Hero.CalculateCurrentStats();
         }
     }

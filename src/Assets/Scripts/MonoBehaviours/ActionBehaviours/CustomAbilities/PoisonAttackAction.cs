@@ -52,16 +52,17 @@ public class PoisonAttackAction : Action
     {
         if (gameController.Enemy != null)
         {
+            Enemy enemy = gameController.Enemy;
             float dmg = gameController.Hero.CharacterDamage;
             gameController.Enemy.BuffManager.AddBuff(new PoisonDebuff(interval, gameController.Hero.MinDamage * minDamageMultiplierWithOneTick * (duration * interval), duration));
             Weapon weapon = gameController.Hero.Weapon;
 
             if (weapon != null)
             {
-                weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
+                weapon.CreateEffectOnAttack(enemy.transform.position);
             }
-            FloatingTextManager.Instance.CreateFloatingTextAt(dmg.ToString("F1"), gameController.Enemy.FloatingTextSpawnPos);
-            gameController.Enemy.MakeDamage(dmg);
+            FloatingTextManager.Instance.CreateFloatingTextAt(dmg.ToString("F1"), enemy.FloatingTextSpawnPos);
+            enemy.MakeDamage(dmg);
             gameController.Hero.AttackAnimation();
             // play sound
             gameController.AudioSource.PlayOneShot(attackSound);
