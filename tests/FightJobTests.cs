@@ -15,6 +15,9 @@ public class FightJobTests
         Assert.Equal("Tap when the cursor is on your attacks.", Play.TextOf("TutorialText"));
         play.Do("click TutorialOkButton");
         Assert.Null(Play.Active("TutorialOkPanel"));
+        float heroHp = Play.Hero.CurrentHp;
+        play.Miss();    // the enemy hits: the red text shows the hp lost
+        Assert.Contains((heroHp - Play.Hero.CurrentHp).ToString("F1"), Play.Actives<Text>("FloatingText").Select(t => t.text));
         play.KillEnemy();
 
         play.StartFight();
@@ -106,6 +109,7 @@ public class FightJobTests
         heroHp = hero.CurrentHp;
         play.Miss();
         Assert.InRange(heroHp - hero.CurrentHp, enemy.MinDamage, enemy.MaxDamage);
+        Assert.Contains((heroHp - hero.CurrentHp).ToString("F1"), Play.Actives<Text>("FloatingText").Select(t => t.text));
         Assert.Equal(0, hero.CurrentSuperAbilityPoints);
 
         // An enemy action that reaches the left end hits the hero.

@@ -138,7 +138,7 @@ public class GameController : BaseGameController
             var damage = this.Hero.MakeDamage(this.Enemy.CharacterDamage);
             if (damage > 0)
             {
-                FloatingTextManager.Instance.CreateRedFloatingTextAt(this.Enemy.CharacterDamage.ToString("F1"),
+                FloatingTextManager.Instance.CreateRedFloatingTextAt(damage.ToString("F1"),
                     this.Hero.FloatingTextSpawnPos);
             }
             AudioSource.PlayOneShot(this.Hero.HurtSound);

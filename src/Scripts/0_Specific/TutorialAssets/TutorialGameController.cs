@@ -211,7 +211,7 @@ public class TutorialGameController : BaseGameController
 
             if (heroGetDamage > 0)
             {
-                FloatingTextManager.Instance.CreateRedFloatingTextAt(Enemy.CharacterDamage.ToString("F1"), Hero.FloatingTextSpawnPos);
+                FloatingTextManager.Instance.CreateRedFloatingTextAt(heroGetDamage.ToString("F1"), Hero.FloatingTextSpawnPos);
             }
 
             AudioSource.PlayOneShot(Hero.HurtSound);
