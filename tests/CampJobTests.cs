@@ -72,7 +72,7 @@ public class CampJobTests
         Assert.Equal("Level 4", Play.TextOf("LevelText"));
         Assert.Equal("25%", Play.TextOf("XpProgressText"));
         Assert.Equal(0.25f, Play.Fill("XpBar"));
-        Assert.Equal("Reach enemy level 10: +150 gold", Play.TextOf("QuestText"));
+        Assert.Equal("Beat enemy level 10: +150 gold", Play.TextOf("QuestText"));
         Assert.NotNull(Play.Active("HardModeWindow"));
         play.Do("click HardModeOkButton");
         Assert.Null(Play.Active("HardModeWindow"));
@@ -102,6 +102,7 @@ public class CampJobTests
         Save save = play.ReadSave();
         Assert.Equal((50f, 1001), (save.HeroUpgradeManagerMemento.GoldCount, save.HeroUpgradeManagerMemento.WeaponId));
         Assert.Equal(2, save.CampShopMemento.WeaponLvl);
+        Assert.Equal(0, save.HeroUpgradeManagerMemento.LegendaryLevel);
         play.NoExceptions();
     }
 

@@ -45,7 +45,7 @@ public class CampRuleTests
         Assert.Equal((10, 150), (QuestManager.GetEnemyLevel(2), QuestManager.GetQuestGold(2)));
         Assert.Equal((15, 290), (QuestManager.GetEnemyLevel(3), QuestManager.GetQuestGold(3)));
 
-        // the mountains start at enemy level 5: quest 1 (reach level 5) is done only past it
+        // the mountains start at enemy level 5: quest 1 (beat level 5) is done only past it
         var play = new Play().LaunchAtCamp(WithMountainsBought(Play.CampSave(10)));
         play.ToFight();
         var progress = Play.Find<FightHeroProgressManager>();
@@ -76,16 +76,16 @@ public class CampRuleTests
         var play = new Play().LaunchAtCamp(save);
 
         play.Do("click FirstWeaponStand");
-        Assert.Equal("Flame blade +3", Play.TextOf("ItemNameText"));
+        Assert.Equal("Flame blade +4", Play.TextOf("ItemNameText"));   // the hero has +3: the stand offers the next
         Assert.Equal("Buy 320", Play.TextOf("ItemBuyText"));
-        Assert.Equal("Damage: 13-20.8", Play.TextOf("LineText"));
+        Assert.Equal("Damage: 14-22.4", Play.TextOf("LineText"));
         play.Do("click ItemBuyButton");
         play.Do("wait 0.1");
         Assert.Equal("680", Play.TextOf("GoldText"));
         Assert.Equal(3000, Play.Find<HeroUpgradeManager>().CurrentHeroWeapon.ItemId);
 
         play.Do("click SecondWeaponStand");
-        Assert.Equal("Frost blade +4", Play.TextOf("ItemNameText"));
+        Assert.Equal("Frost blade +5", Play.TextOf("ItemNameText"));
         Assert.Equal("Buy 360", Play.TextOf("ItemBuyText"));
         HeroUpgradeManagerMemento saved = play.ReadSave().HeroUpgradeManagerMemento;
         Assert.Equal((4, 3000), (saved.LegendaryLevel, saved.WeaponId));

@@ -23,6 +23,7 @@ public class FightJobTests
         play.StartFight();
         Assert.Equal(TutorialStage.BlockEnemyActions, tutorial.CurrentTutorialStage);
         Assert.Equal("Block the enemy's attacks: 0/10", Play.TextOf("TutorialText"));
+        Assert.DoesNotContain(Play.Actions, a => a.ActionOwner == ActionOwner.Player);   // only enemy actions to block
         for (int i = 1; i < 10; i++)
         {
             play.Tap(a => a is EnemyAttackAction);
@@ -165,6 +166,12 @@ public class FightJobTests
         Assert.True(Play.Enemy.IsBoss);
         Assert.Equal(Play.Enemy.EnemyName, Play.TextOf("EnemyLevelText"));
         Assert.Equal("boss_song", Play.Active("BackgroundMusic").GetComponent<AudioSource>().clip.name);
+
+        // a hero more than ten levels above the enemy gains no xp from it, and loses none
+        float xp = progress.GainedXp;
+        Play.Find<HeroUpgradeManager>().CurrentHeroLevel = 20;
+        progress.AddXp(1);
+        Assert.Equal(xp, progress.GainedXp);
         play.NoExceptions();
     }
 
@@ -281,6 +288,9 @@ public class FightJobTests
         Assert.NotNull(Play.Active("BackToCampWindow"));
         Assert.Equal(0f, Time.timeScale);
         Assert.True(sounds.mute);
+        var before = (Play.Hero.CurrentHp, Play.Enemy.CurrentHp, Play.Hero.CurrentSuperAbilityPoints);
+        play.Do("tap");                                             // the stopped fight takes no taps
+        Assert.Equal(before, (Play.Hero.CurrentHp, Play.Enemy.CurrentHp, Play.Hero.CurrentSuperAbilityPoints));
         float x = Play.Cursor.GetCurrentCursorPosition();
         play.Do("wait 1");
         Assert.Equal(x, Play.Cursor.GetCurrentCursorPosition());   // time stands still

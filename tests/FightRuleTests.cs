@@ -27,7 +27,7 @@ public class FightRuleTests
         Assert.Equal(16f, hero.MinDamage, 3);
         goblin.tag = "Boss";
         Assert.Equal(32f, hero.MinDamage, 3);
-        Assert.True(hero.MaxDamage >= 96f);   // 128: the max adds the min, already doubled, then doubles again
+        Assert.Equal(96f, hero.MaxDamage, 3);   // (48 - 16) * 2 + the min, doubled once
 
         // Goblin: 40 hp, 3-7 damage at level 1; from level 10 its hp grows twice as fast.
         Assert.Equal(80f, goblin.MaxHp, 3);
@@ -221,6 +221,17 @@ public class FightRuleTests
             play.NoExceptions();
             play.ToNextEnemy();
         }
+
+        // once the hero is dead the fight has stopped: a poison still on the enemy kills nobody
+        play.Quiet();
+        Enemy poisoned = Play.Enemy;
+        play.Hit(play.Spawn("poison_strike"));
+        Play.Hero.MakeDamage(10000);
+        poisoned.MakeDamage(poisoned.CurrentHp - 1.05f);
+        play.Do("wait 3");
+        Assert.False(poisoned.IsDead);
+        Assert.Null(Play.Active("UpgradePanel"));
+        play.NoExceptions();
     }
 
     [Fact]
@@ -363,6 +374,11 @@ public class FightRuleTests
         Assert.Equal(8.5f, hero.MakeDamage(10), 3);
         play.Do("wait 2");
         Assert.Equal(10f, hero.MakeDamage(10), 3);
+
+        hero.MakeDamage(hero.CurrentHp);                                     // the dead hero regenerates no more
+        hp = hero.CurrentHp;
+        play.Do("wait 2");
+        Assert.Equal(hp, hero.CurrentHp);
         play.NoExceptions();
     }
 
@@ -425,17 +441,31 @@ public class FightRuleTests
         play.Do("wait 0.3");
         Assert.False(shield.gameObject.activeSelf);   // two taps were left
 
-        // A bomb or an untapped shield that reaches the end hits like an attack and leaves the panel.
+        // A bomb or an untapped shield that reaches the end hits like an attack and leaves the panel;
+        // the red text shows what got through the hero's resist.
+        hero.CurrentStats.DamageResist = 0.5f;
         float hp;
         foreach (var prefab in new[] { Prefabs.EnemyBomb, Prefabs.EnemyShield })
         {
             hp = hero.CurrentHp;
             var action = play.Spawn(prefab);
             play.Until(() => hero.CurrentHp < hp);
-            Assert.Equal(3f, hp - hero.CurrentHp, 3);
+            Assert.Equal(1.5f, hp - hero.CurrentHp, 3);
+            Assert.Contains("1.5", Play.Actives<Text>("FloatingText").Select(t => t.text));
             play.Do("wait 0.3");
             Assert.False(action.gameObject.activeSelf);
         }
+
+        // An attack that a bomb clears never hits, even when it reaches the end while it fades.
+        var late = play.Spawn(Prefabs.EnemyAttack);
+        var lateBomb = play.Spawn(Prefabs.EnemyBomb);
+        late.RectTransform.anchoredPosition = new Vector2(10, 0);
+        lateBomb.RectTransform.anchoredPosition = new Vector2(200, 0);
+        hp = hero.CurrentHp;
+        play.Hit(lateBomb);
+        play.Do("wait 0.3");
+        Assert.Equal(hp, hero.CurrentHp);
+        Assert.False(late.gameObject.activeSelf);
 
         // Antonidas' special spawns an enemy attack on each tap and stays; at the end it leaves, spawning none.
         var special = play.Spawn(Prefabs.AntonidasSpecial);
@@ -456,7 +486,8 @@ public class FightRuleTests
         Assert.True(razelikh.GetCurrentPosition() > x);
         hp = hero.CurrentHp;
         play.Until(() => hero.CurrentHp < hp, 20);
-        Assert.Equal(6f, hp - hero.CurrentHp, 3);
+        Assert.Equal(3f, hp - hero.CurrentHp, 3);
+        Assert.Contains("3.0", Play.Actives<Text>("FloatingText").Select(t => t.text));
         play.Do("wait 0.3");
         Assert.False(razelikh.gameObject.activeSelf);
 
@@ -492,7 +523,7 @@ public class FightRuleTests
         play.Do("wait 0.6");
         Assert.Equal("Hero level - 2", Play.TextOf("HeroLevelText"));
         play.Do("wait 1");
-        Assert.Equal(37f / 1000, Play.Fill("HeroXpBar"), 3);                  // 950 + 87 - 1000
+        Assert.Equal(37.5f / 1000, Play.Fill("HeroXpBar"), 3);                // 950 + 87.5 - 1000, as saved
 
         var output = new System.IO.StringWriter();
         var console = System.Console.Out;

@@ -92,7 +92,7 @@ public partial class Play
         return LaunchAtCamp(save);
     }
 
-    /// <summary>Waits until the cursor is well inside a ready action that matches and over no other ready action, then taps.</summary>
+    /// <summary>Waits until the cursor is well inside a ready action that matches and over no ready action that does not, then taps.</summary>
     public global::Action Tap(Func<global::Action, bool> match, float seconds = 20)
     {
         var target = Aim(match, seconds);
@@ -110,7 +110,7 @@ public partial class Play
             Rect outer = CursorRect(30);
             var ready = Actions.Where(a => !a.IsAnimationPlaying()).ToList();
             target = ready.FirstOrDefault(a => match(a) && inner.Overlaps(a.GetRect()));
-            return Cursor.IsMoving && target != null && ready.All(a => a == target || !outer.Overlaps(a.GetRect()));
+            return Cursor.IsMoving && target != null && ready.All(a => match(a) || !outer.Overlaps(a.GetRect()));
         }, seconds);
         return target;
     }

@@ -84,7 +84,7 @@ public class FightXpGainWindow : MonoBehaviour
         levelProgressBar.SetProgressInstantly(0, heroUpgradeManager.XpPerLevel);
         yield return new WaitForSeconds(showAnimation.length);
 
-        float currentXp = heroUpgradeManager.CurrentHeroXp + (int)fightHeroProgressManager.GainedXp;
+        float currentXp = heroUpgradeManager.CurrentHeroXp + fightHeroProgressManager.GainedXp;
         float dif = currentXp / heroUpgradeManager.XpPerLevel;
         int levelsGot = (int)dif;
         float xpLeft = (dif - levelsGot) * heroUpgradeManager.XpPerLevel;

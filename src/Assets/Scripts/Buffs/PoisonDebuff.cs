@@ -50,7 +50,10 @@ public class PoisonDebuff : IBuff
     {
         while (!IsTimeOver)
         {
-            MakeDamage();
+            if (!buffManager.Character.GameController.IsGamePaused)
+            {
+                MakeDamage();
+            }
             yield return new WaitForSeconds(interval);
         }
     }

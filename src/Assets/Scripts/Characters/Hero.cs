@@ -123,9 +123,9 @@ public class Hero : Character
 			float maxDamageWithUpgradesCurrent = this.DefaultStats.MaxDamage 
 				* this.CurrentStats.MaxDamageLvlUpgrade * (this.CurrentStats.MaxDamageLvlUpgrade / 10f + 1);
 			float maxDamageWithUpgrades = maxDamageWithUpgradesMax - maxDamageWithUpgradesCurrent 
-				+ this.CurrentStats.MaxDamage - this.DefaultStats.MaxDamage + this.MinDamage;
+				+ this.CurrentStats.MaxDamage - this.DefaultStats.MaxDamage;
 			
-			return maxDamageWithUpgrades * this.GetBossDamageMultiplier() * this.CurrentStats.MaxDamageMultiplayer;
+			return maxDamageWithUpgrades * this.GetBossDamageMultiplier() * this.CurrentStats.MaxDamageMultiplayer + this.MinDamage;
 		}
 	}
 

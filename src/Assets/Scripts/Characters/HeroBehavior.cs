@@ -33,7 +33,7 @@ public class HeroBehavior : BasicCharacterBehavior
 		int actionsToBeSpawned = this.actionPanel.GetActionsCountByExecuteGroup(ActionExecuteGroupOrder.HeroActions) - 
 				this.hero.SpawnActionsCountAtBegin;
 
-			if(isTapToStart)
+			if(isTapToStart && this.enabled)
 			{
 				while(actionsToBeSpawned <0)
 				{

@@ -7,9 +7,11 @@ public class LegendaryItem : Item
 
     float minDamage;
     float maxDamage;
+    bool isCalculated;
 
     public void CalculateItemData(int legendaryLevel)
     {
+        isCalculated = true;
         ItemName = string.Format("{1} +{0}", legendaryLevel, weaponName);
 
         float damageMultiplayer = 1 + legendaryLevel / 10f;
@@ -39,6 +41,9 @@ public class LegendaryItem : Item
     void Start()
     {
         heroUpgradeManager = FindObjectOfType<HeroUpgradeManager>();
-        CalculateItemData(heroUpgradeManager.LegendaryLevel);
+        if (!isCalculated)
+        {
+            CalculateItemData(heroUpgradeManager.LegendaryLevel);
+        }
     }
 }

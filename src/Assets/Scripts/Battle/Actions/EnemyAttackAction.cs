@@ -101,6 +101,7 @@ public class EnemyAttackAction : MovableAction
 
     public override bool OnDestroyTry(bool isForceDestroy)
     {
+        isFinished = true;
         return true;
     }
 

@@ -59,7 +59,7 @@ public class EnemyBombAction : MovableAction
         gameController.Enemy.AttackAnimation();
         float dealedDamage = gameController.Hero.MakeDamage(damage);
         if(dealedDamage > 0)
-            FloatingTextManager.Instance.CreateRedFloatingTextAt(damage.ToString("F1"), gameController.Hero.FloatingTextSpawnPos);
+            FloatingTextManager.Instance.CreateRedFloatingTextAt(dealedDamage.ToString("F1"), gameController.Hero.FloatingTextSpawnPos);
 
         actionPanel.FinishAction(this);
         isFinished = true;

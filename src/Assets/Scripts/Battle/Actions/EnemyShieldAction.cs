@@ -72,7 +72,7 @@ public class EnemyShieldAction : MovableAction
         float dealedDamage = gameController.Hero.MakeDamage(damage);
 
         if(dealedDamage > 0)
-            FloatingTextManager.Instance.CreateRedFloatingTextAt(damage.ToString("F1"), gameController.Hero.FloatingTextSpawnPos);
+            FloatingTextManager.Instance.CreateRedFloatingTextAt(dealedDamage.ToString("F1"), gameController.Hero.FloatingTextSpawnPos);
         isFinished = true;
         actionPanel.FinishAction(this);
     }

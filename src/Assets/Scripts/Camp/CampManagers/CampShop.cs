@@ -159,14 +159,14 @@ public class CampShop : MonoBehaviour
                     heroUpgradeManager.CurrentHeroWeapon = item;
                 }
 
-                CurrentWeaponLevel++;
-                SetWeapons();
-
                 //if legendary
                 if (CurrentWeaponLevel >= firstWeaponsStand.Count)
                 {
                     heroUpgradeManager.LegendaryLevel++;
                 }
+
+                CurrentWeaponLevel++;
+                SetWeapons();
 
                 break;
             case ItemStands.ShieldStand:

@@ -54,7 +54,7 @@ public class FightHeroProgressManager : MonoBehaviour
 
         float gainedXpLocal = xpPerLevel / 10;
 
-        gainedXpLocal = gainedXpLocal * (10 + enemyLevel - heroUpgradeManager.CurrentHeroLevel) / (enemiesWithHeroLevelCountToKill + heroUpgradeManager.CurrentHeroLevel);
+        gainedXpLocal = gainedXpLocal * Mathf.Max(0, 10 + enemyLevel - heroUpgradeManager.CurrentHeroLevel) / (enemiesWithHeroLevelCountToKill + heroUpgradeManager.CurrentHeroLevel);
 
         this.gainedXp += gainedXpLocal;
     }

@@ -107,7 +107,7 @@ public class BasicCharacterBehavior : MonoBehaviour, ICharacterBehavior
         var count = list.Count;
         for (int i = 0; i < count; i++)
         {
-            var r = Random.Range(0, count - i);
+            var r = i + Random.Range(0, count - i);
             var tmp = list[r];
             list[r] = list[i];
             list[i] = tmp;

@@ -391,7 +391,7 @@ public class ActionPanel : MonoBehaviour
             }
         }
         
-        if (clicked && this.IsSpawning && !this.gameController.IsGamePaused)
+        if (clicked && this.IsSpawning && !this.gameController.IsGamePaused && Time.timeScale > 0f)
         {
             if (EventSystem.current.currentSelectedGameObject != null)
             {

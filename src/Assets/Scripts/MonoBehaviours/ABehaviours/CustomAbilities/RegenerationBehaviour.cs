@@ -19,6 +19,10 @@ public class RegenerationBehaviour : AbilityBehaviour
         while (true)
         {
             yield return new WaitForSeconds(intervalSec);
+            if (hero.CurrentHp < 1)
+            {
+                continue;
+            }
             float heal = hero.MaxHp * hpPerInterval;
             hero.MakeHeal(heal);
         }
