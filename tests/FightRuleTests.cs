@@ -222,6 +222,20 @@ public class FightRuleTests
             play.ToNextEnemy();
         }
 
+        // the combo stops the fight: a tick during it kills nobody, then the combo kills and the fight stays stopped
+        play.Quiet();
+        Enemy comboTarget = Play.Enemy;
+        play.Hit(play.Spawn("poison_strike"));
+        comboTarget.MakeDamage(comboTarget.CurrentHp - 1.05f);
+        play.Do("wait 0.7");
+        Play.Hero.AddSuperAbilityPoints(Play.Hero.RequiredPointsToSuperAbility);
+        play.HitNothing();                                  // the combo: 0.5 s, the next tick falls inside it
+        play.Do("wait 1");
+        Assert.True(comboTarget.IsDead);
+        Assert.True(Play.Game.IsGamePaused);
+        play.NoExceptions();
+        play.ToNextEnemy();
+
         // once the hero is dead the fight has stopped: a poison still on the enemy kills nobody
         play.Quiet();
         Enemy poisoned = Play.Enemy;
