@@ -85,9 +85,9 @@ public class FightXpGainWindow : MonoBehaviour
         yield return new WaitForSeconds(showAnimation.length);
 
         float currentXp = heroUpgradeManager.CurrentHeroXp + fightHeroProgressManager.GainedXp;
-        float dif = currentXp / heroUpgradeManager.XpPerLevel;
-        int levelsGot = (int)dif;
-        float xpLeft = (dif - levelsGot) * heroUpgradeManager.XpPerLevel;
+        float levelCount = currentXp / heroUpgradeManager.XpPerLevel;
+        int levelsGot = (int)levelCount;
+        float xpLeft = (levelCount - levelsGot) * heroUpgradeManager.XpPerLevel;
 
         yield return new WaitForSeconds(0.5f);
 

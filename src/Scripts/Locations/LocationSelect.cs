@@ -111,7 +111,7 @@ public class LocationSelect : MonoBehaviour
         }
     }
 
-    private void Priv()
+    private void Previous()
     {
         if (selectedLocation != null && selectedLocation.LocationIndex - 1 < 0)
         {
@@ -137,6 +137,6 @@ public class LocationSelect : MonoBehaviour
         startButton.onClick.AddListener(StartGame);
         buyButton.onClick.AddListener(BuyLocation);
         nextButton.onClick.AddListener(Next);
-        privButton.onClick.AddListener(Priv);
+        privButton.onClick.AddListener(Previous);
     }
 }

@@ -88,15 +88,15 @@ public class CampShop : MonoBehaviour
     }
     public Sprite GetHatById(int hatId)
     {
-        int clew_hatId = Mathf.Clamp(hatId, 0, Hats.Count - 1);
+        int clampedHatId = Mathf.Clamp(hatId, 0, Hats.Count - 1);
 
-        Debug.Log(clew_hatId);
-        return Hats[clew_hatId];
+        Debug.Log(clampedHatId);
+        return Hats[clampedHatId];
     }
     public Color GetEyeColorById(int eyeId)
     {
-        int clew_eyeId = Mathf.Clamp(eyeId, 0, EyeColors.Count - 1);
-        return EyeColors[clew_eyeId];
+        int clampedEyeId = Mathf.Clamp(eyeId, 0, EyeColors.Count - 1);
+        return EyeColors[clampedEyeId];
     }
 
     public bool CanBuyIt(ItemStands stand)

@@ -53,9 +53,9 @@ public class BerserkStrikeAction : Action
     {
         if(gameController.Enemy != null)
         {
-            float oneMinusPercentOfHp = gameController.Hero.CurrentHp / gameController.Hero.MaxHp;
+            float percentOfHp = gameController.Hero.CurrentHp / gameController.Hero.MaxHp;
             float damage = gameController.Hero.CharacterDamage;
-            float changedByHpDamage = (damage * (1f - oneMinusPercentOfHp)) * (lostHpMultiplier) + damage;
+            float changedByHpDamage = (damage * (1f - percentOfHp)) * (lostHpMultiplier) + damage;
 
             Weapon weapon = gameController.Hero.Weapon;
             if(weapon != null) weapon.CreateEffectOnAttack(gameController.Enemy.transform.position);
