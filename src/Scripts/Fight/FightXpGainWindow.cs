@@ -100,7 +100,7 @@ public class FightXpGainWindow : MonoBehaviour
             audioSource.Stop();
 
             audioSource.PlayOneShot(levelUp);
-            heroLevelText.text = string.Format("{0} - {1}", langManager.GetString("hero_level"), (heroUpgradeManager.CurrentHeroLevel + i).ToString());
+            heroLevelText.text = string.Format("{0} - {1}", langManager.GetString("hero_level"), heroUpgradeManager.CurrentHeroLevel + i);
 
             levelProgressBar.SetProgressInstantly(0, heroUpgradeManager.XpPerLevel);
         }

@@ -342,7 +342,7 @@ public class Hero : Character
 
 	protected override void Start() 
 	{
-		this.AttackAnimationManager.SetTrail(this.weapon.GetComponent<Weapon>().XWeaponTrail);
+		this.AttackAnimationManager.SetTrail(this.weapon.XWeaponTrail);
 		this.CalculateCurrentStats();
 		base.Start();
 

@@ -29,13 +29,13 @@ public class HeroItemSetter : MonoBehaviour
 
         if (forceWeapon && forceShield)
         {
-            weapon = Instantiate(this.forceWeapon) as Item;//Used only for debug in Debug scene.
-            shield = Instantiate(this.forceShield) as Item;
+            weapon = Instantiate(this.forceWeapon);//Used only for debug in Debug scene.
+            shield = Instantiate(this.forceShield);
         }
         else
         {
-            weapon = Instantiate(this.heroUpgradeManager.CurrentHeroWeapon) as Item;
-            shield = Instantiate(this.heroUpgradeManager.CurrentHeroShield) as Item;
+            weapon = Instantiate(this.heroUpgradeManager.CurrentHeroWeapon);
+            shield = Instantiate(this.heroUpgradeManager.CurrentHeroShield);
         }
         
         weapon.transform.SetParent(this.heroWeaponSlot, false);

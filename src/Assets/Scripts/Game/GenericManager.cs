@@ -6,7 +6,7 @@ public class GenericManager : MonoBehaviour
 
     public bool IsTutorialCompleted { get; set; }
 
-    public bool IsHardMode { get { return BossesKilled > 0 ? true : false; } }
+    public bool IsHardMode { get { return BossesKilled > 0; } }
 
     public float CursorMaxSpeedMultiplier { get { return IsHardMode ? normalCursorSpeedMultiplier : startCursorSpeedMultiplier; } }
 

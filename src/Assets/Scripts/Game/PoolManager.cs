@@ -41,8 +41,7 @@ public class PoolManager<T> where T : PoolObject
         }
         else
         {
-            GameObject obj = MonoBehaviour.Instantiate(prefab.gameObject) as GameObject;
-            result = obj.GetComponent<T>();
+            result = MonoBehaviour.Instantiate(prefab.gameObject).GetComponent<T>();
             result.name = prefab.name;
             return result;
         }

@@ -134,7 +134,7 @@ public class TutorialGameController : BaseGameController
             CurrentEnemyLevel++; 
         }
 
-        float timeToMove = UnityEngine.Random.Range(2f, 3f); ;
+        float timeToMove = UnityEngine.Random.Range(2f, 3f);
         var enemyPrefab = GetEnemyPrefab();
         var distance = enemyMovingSpeed * timeToMove;
 
