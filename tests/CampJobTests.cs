@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test per camp-side job (J1, J2, J4–J9 of jobs.md), driven through the scenes by player input.</summary>
+/// <summary>One test per camp-side job of the game, driven through the scenes by player input.</summary>
 public class CampJobTests
 {
     [Fact]
-    public void J1_NewPlayerGetsTheManagersAndTheTutorial()
+    public void NewPlayerGetsTheManagersAndTheTutorial()
     {
         var play = new Play().Launch();
         Assert.Equal("CreateObjects", Engine.CurrentSceneName);
@@ -28,7 +28,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J2_ProgressIsThereAfterTheNextLaunch()
+    public void ProgressIsThereAfterTheNextLaunch()
     {
         var play = new Play().LaunchAtCamp(1000);
         play.Do("click ShieldStand");
@@ -60,7 +60,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J4_CampShowsGoldLevelXpQuestAndTheHardModeWindowOnce()
+    public void CampShowsGoldLevelXpQuestAndTheHardModeWindowOnce()
     {
         Save save = Play.CampSave(1234.9f, 4);
         save.HeroUpgradeManagerMemento.HeroXp = 250;
@@ -83,7 +83,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J5_BuyingTheNextSwordTakesGoldEquipsItAndSaves()
+    public void BuyingTheNextSwordTakesGoldEquipsItAndSaves()
     {
         var play = new Play().LaunchAtCamp(250);
         play.Do("click FirstWeaponStand");
@@ -107,7 +107,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J6_BuyTheNextLocationAndStartTheFightThere()
+    public void BuyTheNextLocationAndStartTheFightThere()
     {
         var play = new Play().LaunchAtCamp(600);
         play.Do("click StartButton");
@@ -138,7 +138,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J7_BoughtAbilitiesReachTheHeroInTheNextFight()
+    public void BoughtAbilitiesReachTheHeroInTheNextFight()
     {
         var play = new Play().LaunchAtCamp(500, 2);
         play.Do("click AbilitiesButton");
@@ -163,7 +163,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J8_FinishedAdAddsTheGoldShownSavesAndHidesTheButton()
+    public void FinishedAdAddsTheGoldShownSavesAndHidesTheButton()
     {
         var play = new Play().LaunchAtCamp(40);
         Assert.Equal("+100", Play.TextOf("AdGoldText"));
@@ -177,7 +177,7 @@ public class CampJobTests
     }
 
     [Fact]
-    public void J9_SettingsMuteSetVolumeSwitchLanguageAndDeleteTheSave()
+    public void SettingsMuteSetVolumeSwitchLanguageAndDeleteTheSave()
     {
         var play = new Play().LaunchAtCamp(300);
         play.Do("click SettingsButton");

@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test per fight job (../shared/jobs.md), driven by the player's input through the scenes.</summary>
+/// <summary>One test per fight job of the game, driven by the player's input through the scenes.</summary>
 public class FightJobTests
 {
     [Fact]
-    public void J3_TutorialGoesStageByStageFromAttacksToTheComboAndIsSaved()
+    public void TutorialGoesStageByStageFromAttacksToTheComboAndIsSaved()
     {
         var play = new Play().Launch();
         play.Until(() => Play.Active("TutorialOkButton") != null);
@@ -53,7 +53,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J10_EscapeInTheCampOpensTheExitDialogNoClosesItYesQuits()
+    public void EscapeInTheCampOpensTheExitDialogNoClosesItYesQuits()
     {
         var play = new Play().LaunchAtCamp();
         AudioSource sounds = Play.Active("MainAudio").GetComponent<AudioSource>();
@@ -73,7 +73,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J11_FightRunsToTheEnemyThenAttacksBlocksTakesHitsAndFiresTheCombo()
+    public void FightRunsToTheEnemyThenAttacksBlocksTakesHitsAndFiresTheCombo()
     {
         var play = new Play().LaunchAtCamp().ToFight(tap: false);
         Enemy enemy = Play.Enemy;
@@ -137,7 +137,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J12_KilledEnemiesGiveXpAndGoldTheChosenUpgradeAppliesAndEveryThirdEnemyIsABoss()
+    public void KilledEnemiesGiveXpAndGoldTheChosenUpgradeAppliesAndEveryThirdEnemyIsABoss()
     {
         var play = new Play().LaunchAtCamp().ToFight();
         var progress = Play.Find<FightHeroProgressManager>();
@@ -176,7 +176,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J13_AbilitiesBoughtInTheCampActInTheFight()
+    public void AbilitiesBoughtInTheCampActInTheFight()
     {
         var play = new Play().LaunchAtCamp(gold: 300);
         play.Do("click AbilitiesButton");
@@ -209,7 +209,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J14_ShieldAndBossSpecialAnswerTapsAndLeaveThePanelAtTheEnd()
+    public void ShieldAndBossSpecialAnswerTapsAndLeaveThePanelAtTheEnd()
     {
         var play = new Play().LaunchAtCamp().ToFight();
         Hero hero = Play.Hero;
@@ -244,7 +244,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J15_DefeatShowsTheResultsTheAdRevivesOnceAndMenuSavesTheGains()
+    public void DefeatShowsTheResultsTheAdRevivesOnceAndMenuSavesTheGains()
     {
         var play = new Play().LaunchAtCamp(gold: 10).ToFight();
         Hero hero = Play.Hero;
@@ -280,7 +280,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J16_EscapeInTheFightOpensBackToCampNoResumesYesGoesToCampAndTheBackgroundShowsThePause()
+    public void EscapeInTheFightOpensBackToCampNoResumesYesGoesToCampAndTheBackgroundShowsThePause()
     {
         var play = new Play().LaunchAtCamp().ToFight();
         AudioSource sounds = Play.Active("MainAudio").GetComponent<AudioSource>();
@@ -311,7 +311,7 @@ public class FightJobTests
     }
 
     [Fact]
-    public void J17_SceneButtonsShowTheLoadingPanelAndTheFightMusicChangesTrack()
+    public void SceneButtonsShowTheLoadingPanelAndTheFightMusicChangesTrack()
     {
         var play = new Play().LaunchAtCamp();
         Assert.True(Play.Active("BackgroundMusic").GetComponent<AudioSource>().isPlaying);
