@@ -72,7 +72,7 @@ public class CampJobTests
         Assert.Equal("Level 4", Play.TextOf("LevelText"));
         Assert.Equal("25%", Play.TextOf("XpProgressText"));
         Assert.Equal(0.25f, Play.Fill("XpBar"));
-        Assert.Equal("Beat enemy level 10: +150 gold", Play.TextOf("QuestText"));
+        Assert.Equal("Beat enemy level 10: +160 gold", Play.TextOf("QuestText"));
         Assert.NotNull(Play.Active("HardModeWindow"));
         play.Do("click HardModeOkButton");
         Assert.Null(Play.Active("HardModeWindow"));

@@ -42,7 +42,7 @@ public class CampRuleTests
     public void Quest_GoldGrowsWithTheLevelAndIsEarnedPastItsEnemyLevel()
     {
         Assert.Equal((5, 80), (QuestManager.GetEnemyLevel(1), QuestManager.GetQuestGold(1)));
-        Assert.Equal((10, 150), (QuestManager.GetEnemyLevel(2), QuestManager.GetQuestGold(2)));
+        Assert.Equal((10, 160), (QuestManager.GetEnemyLevel(2), QuestManager.GetQuestGold(2)));
         Assert.Equal((15, 290), (QuestManager.GetEnemyLevel(3), QuestManager.GetQuestGold(3)));
 
         // the mountains start at enemy level 5: quest 1 (beat level 5) is done only past it

@@ -91,7 +91,7 @@ public class FightJobTests
         Assert.Contains(dealt.ToString("F1"), Play.Actives<Text>("FloatingText").Select(t => t.text));
         Assert.Equal(1, hero.CurrentSuperAbilityPoints);
         play.Do("wait 3");
-        Assert.Equal(1f + 3f / 20, Play.Panel.CursorSpeedMultiplayer, 3);   // the cursor speeds up with the combo
+        Assert.Equal(1f + 2f / 20, Play.Panel.CursorSpeedMultiplayer, 3);   // the cursor speeds up with the combo, to 3 at 20 points
         Assert.Equal((int)enemy.CurrentHp / (float)(int)enemy.MaxHp, Play.Fill("EnemyHpBar"), 3);
 
         // A tap on an enemy attack blocks it: no damage, a combo point.

@@ -91,16 +91,16 @@ public class FightRuleTests
         Enemy enemy = Play.Enemy;
         var cursor = (RectTransform)Play.Cursor.transform;
         cursor.anchoredPosition = new Vector2(500, 0);
-        Rect rect = Play.Cursor.GetCursorRect();   // from x - width / 2, 1.5 widths wide
-        Assert.Equal((480f, 60f, 100f), (rect.x, rect.width, rect.height));
+        Rect rect = Play.Cursor.GetCursorRect();   // 1.5 widths wide, centred on x
+        Assert.Equal((470f, 60f, 100f), (rect.x, rect.width, rect.height));
 
         var attack = play.Spawn(Prefabs.PlayerAttack);
-        attack.RectTransform.anchoredPosition = new Vector2(541, 0);   // just right of the cursor
+        attack.RectTransform.anchoredPosition = new Vector2(531, 0);   // just right of the cursor
         float heroHp = hero.CurrentHp, enemyHp = enemy.CurrentHp;
         play.Do("tap");
         Assert.True(hero.CurrentHp < heroHp);       // a miss: the enemy hits
         Assert.Equal(enemyHp, enemy.CurrentHp);
-        attack.RectTransform.anchoredPosition = new Vector2(539, 0);
+        attack.RectTransform.anchoredPosition = new Vector2(475 - attack.GetWidth(), 0);   // ends just inside its left side
         play.Do("tap");
         Assert.True(enemy.CurrentHp < enemyHp);
 
@@ -128,6 +128,26 @@ public class FightRuleTests
         play.Hit(showing);
         Assert.Equal(heroHp, hero.CurrentHp);
         Assert.Contains(showing, Play.Actions);
+        play.NoExceptions();
+    }
+
+    [Fact]
+    public void EachPossibleActionIsDrawnAlikeWhateverItsPlaceInTheList()
+    {
+        var play = new Play().LaunchWith("berserk_strike", "charge", "critical_strike").ToFight();
+        play.Quiet();
+        var drawn = new[] { "berserk_strike", "charge", "critical_strike" }.ToDictionary(id => id, id => 0);
+        for (int i = 0; i < 3000; i++)
+        {
+            Play.Hero.CharacterBehaviour.TryToCreateBonusAction();
+            foreach (string id in drawn.Keys.ToList())
+            {
+                drawn[id] += Play.Panel.GetActionsCountById(id);
+            }
+            Play.Panel.DestroyAllActionsByOwner(ActionOwner.Player);
+        }
+        // each of the three, at 0.3 a try, comes (1 - 0.7^3) / 3 of the time, about 657; the rest are default attacks
+        Assert.All(drawn.Values, count => Assert.InRange(count, 600, 715));
         play.NoExceptions();
     }
 
@@ -365,6 +385,12 @@ public class FightRuleTests
         Assert.Equal(2 * hero.MaxDamage * 0.7f / 3, enemyHp - enemy.CurrentHp, 3);
         play.Do("wait 2");
         Assert.Empty(enemyBuffs);
+
+        // A poison ticking twice a second deals its whole damage over its duration, no more.
+        enemy.MakeHeal(enemy.MaxHp);
+        enemy.BuffManager.AddBuff(new PoisonDebuff(0.5f, 12, 3));
+        play.Do("wait 3.2");
+        Assert.Equal(12f, enemy.MaxHp - enemy.CurrentHp, 3);
         play.NoExceptions();
     }
 

@@ -15,7 +15,7 @@ public class PoisonDebuff : IBuff
     {
         this.interval = interval;
         Duration = duration;
-        damageWithOneTick = allPoisonDamage / (duration * interval);
+        damageWithOneTick = allPoisonDamage / (duration / interval);
     }
 
     public string Id => "PoisonDebuff";

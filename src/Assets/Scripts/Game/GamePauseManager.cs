@@ -32,7 +32,7 @@ public class GamePauseManager : MonoBehaviour
     public IEnumerator StartGame(float time, bool freeze = true)
     {
         yield return new WaitForSeconds(time);
-        StartGame();
+        StartGame(freeze);
     }
 
     public void StopGame(float time = 0, bool freeze = true)

@@ -5,7 +5,7 @@ public static class QuestManager
     public static int GetQuestGold(int questLevel)
     {
         int enemyLevel = GetEnemyLevel(questLevel);
-        int questGold = ((1 + enemyLevel) / 2 * enemyLevel * 2) + 50;
+        int questGold = ((1 + enemyLevel) * enemyLevel / 2 * 2) + 50;
         return questGold;
     }
 

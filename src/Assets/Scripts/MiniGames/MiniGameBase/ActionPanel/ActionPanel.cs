@@ -332,7 +332,7 @@ public class ActionPanel : MonoBehaviour
         float timeSinceStarted = Time.time - this.timeStartedMoving;
         float percentageComplete = timeSinceStarted / (this.TimeTakenDuringFullSpeedIncrease / this.TimeTakenDuringFullSpeedIncreaseMultiplayer);
         
-        float currentMaxCursorSpeed = Mathf.Clamp(1 + this.cursorMaxSpeedMultiplayer * ((float)this.hero.CurrentSuperAbilityPoints / this.needComboPointsToMaxSpeed), this.baseCursorSpeedMultiplayer, this.cursorMaxSpeedMultiplayer);
+        float currentMaxCursorSpeed = Mathf.Clamp(1 + (this.cursorMaxSpeedMultiplayer - 1) * ((float)this.hero.CurrentSuperAbilityPoints / this.needComboPointsToMaxSpeed), this.baseCursorSpeedMultiplayer, this.cursorMaxSpeedMultiplayer);
         this.cursorSpeedMultiplayer = Mathf.Lerp(this.lastCursorSpeedMulitiplier, currentMaxCursorSpeed, percentageComplete);
 
         if (percentageComplete >= 1)

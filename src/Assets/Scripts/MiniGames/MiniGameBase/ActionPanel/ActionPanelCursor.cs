@@ -39,7 +39,7 @@ public class ActionPanelCursor : MonoBehaviour
 
     public Rect GetCursorRect()
     {
-        return new Rect(this.cursorTransform.anchoredPosition.x - cursorTransform.rect.width / 2, 0, cursorTransform.rect.width * this.cursorWidthMultiplier, cursorTransform.rect.height);
+        return new Rect(this.cursorTransform.anchoredPosition.x - cursorTransform.rect.width * this.cursorWidthMultiplier / 2, 0, cursorTransform.rect.width * this.cursorWidthMultiplier, cursorTransform.rect.height);
     }
 
     public bool IsMoving

@@ -54,7 +54,7 @@ public class PoisonAttackAction : Action
         {
             Enemy enemy = gameController.Enemy;
             float dmg = gameController.Hero.CharacterDamage;
-            gameController.Enemy.BuffManager.AddBuff(new PoisonDebuff(interval, gameController.Hero.MinDamage * minDamageMultiplierWithOneTick * (duration * interval), duration));
+            gameController.Enemy.BuffManager.AddBuff(new PoisonDebuff(interval, gameController.Hero.MinDamage * minDamageMultiplierWithOneTick * (duration / interval), duration));
             Weapon weapon = gameController.Hero.Weapon;
 
             if (weapon != null)
